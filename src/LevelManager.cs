@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelManager : MonoBehaviour
+{
+    // Levels in a scene
+    public int LastLevel = 5;
+}

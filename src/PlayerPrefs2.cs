@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Booleans kept as PlayerPrefs ints.
+/// </summary>
+public static class PlayerPrefs2
+{
+    public static bool GetBool(string key, bool defaultValue)
+    {
+        return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
+    }
+
+    public static void SetBool(string key, bool value)
+    {
+        PlayerPrefs.SetInt(key, value ? 1 : 0);
+    }
+}
