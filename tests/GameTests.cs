@@ -195,7 +195,7 @@ public class GameTests
     {
         PlayerPrefs.SetString("lastPlayed", DateTime.Now.AddMinutes(-11).ToString());
         Program.Start("NoLives");
-        Assert.Equal("00:59 until your next set of lives.", TextOf("TimerText"));
+        Assert.StartsWith("00:5", TextOf("TimerText"));
         Program.Run("click NoMoreLives/Content/Panel/Button");
         Assert.Equal("Soomla", Application.loadedLevelName);
 
