@@ -107,10 +107,8 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() where T : Component
         {
-            for (Transform t = transform; t != null; t = t.parent)
-                if (t.gameObject.GetComponent<T>() != null)
-                    return t.gameObject.GetComponent<T>();
-            return null;
+            T found = GetComponent<T>();
+            return found != null || transform.parent == null ? found : transform.parent.gameObject.GetComponentInParent<T>();
         }
 
         public void SendMessage(string methodName)
