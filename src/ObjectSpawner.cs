@@ -36,6 +36,7 @@ public class ObjectSpawner : MonoBehaviour
     private int World = 1;
     private int Level;
     private int playCount;
+    private bool adRequested;
     private Animator anim;
     private IAPManager iapMgr;
     private LevelManager levelMgr;
@@ -104,10 +105,12 @@ public class ObjectSpawner : MonoBehaviour
 
     void OnGUI()
     {
-        // OnGUI runs several times per frame, so on these plays the ad call repeats for as long as
-        // this object lives.
-        if (playCount%5 == 0)
+        // OnGUI runs several times per frame, so the ad is requested only on its first call.
+        if (playCount%5 == 0 && !adRequested)
+        {
+            adRequested = true;
             showInterstitialAd();
+        }
     }
 
 
