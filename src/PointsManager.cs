@@ -99,7 +99,7 @@ public class PointsManager : MonoBehaviour {
         total_lives = iapMgr.getTotalLives();
         // The scene name must hold an integer after its first '-', e.g. "1-4" gives scene 4;
         // otherwise int.Parse throws.
-        scene = (int.Parse(Application.loadedLevelName.Split('-')[1]));
+        scene = int.Parse(Application.loadedLevelName.Split('-')[1]);
 
     }
     
@@ -134,12 +134,12 @@ public class PointsManager : MonoBehaviour {
         attemptsText.text = (total_lives-1).ToString("n0");
         ProgessText.text = string.Format("{0}/{1}", level, 5);
 
-        starSlider.value = (float)stars;
+        starSlider.value = stars;
         // Integer division: 950 points puts the slider at 9.
-        scoreSlider.value = (float)(score/100);
-        progressSlider.value = (float)level;
-        attemptsSlider.value = (float)total_lives;
-        sceneSlider.value = (float)scene;
+        scoreSlider.value = score/100;
+        progressSlider.value = level;
+        attemptsSlider.value = total_lives;
+        sceneSlider.value = scene;
         // Reads back the text ObjectSpawner writes; it must stay a plain integer or
         // Convert.ToInt32 throws.
         timeSlider.value = Convert.ToInt32(TimeText.text);
