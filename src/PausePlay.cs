@@ -7,7 +7,7 @@ public class PausePlay : MonoBehaviour
 	public Sprite PlayImage;
 	
 	private Button button;
-	private Image sprite;
+	private Image image;
     private float timescale;
     private bool Paused;
     
@@ -16,7 +16,7 @@ public class PausePlay : MonoBehaviour
         button = GetComponent<Button>();
 		button.onClick.AddListener(() => {ButtonClick();});
         
-        sprite = GetComponent<Image>();
+        image = GetComponent<Image>();
     }
 
     void ButtonClick()
@@ -25,7 +25,7 @@ public class PausePlay : MonoBehaviour
         if (Paused)
         {
             Time.timeScale = timescale;
-            sprite.sprite = PauseImage;
+            image.sprite = PauseImage;
             Paused = false;
         }
         else
@@ -33,7 +33,7 @@ public class PausePlay : MonoBehaviour
             // The previous scale is saved so resuming restores it instead of forcing 1.
             timescale = Time.timeScale; // save for restore
             Time.timeScale = 0;
-            sprite.sprite = PlayImage;
+            image.sprite = PlayImage;
             Paused = true;
         }
     }

@@ -24,7 +24,7 @@ public class PointsManager : MonoBehaviour {
     private Text ScoreText;
     private Text attemptsText;
     private Text SceneText;
-    private Text ProgessText;
+    private Text ProgressText;
     private Text TimeText;
     
     private Slider starSlider;
@@ -51,7 +51,7 @@ public class PointsManager : MonoBehaviour {
         attemptsText = GameObject.Find("Scoreboard/Content/Left/Attempts/Text").GetComponent<Text>();
         SceneText = GameObject.Find("Scoreboard/Content/Right/Scene/Text").GetComponent<Text>();
         TimeText = GameObject.Find("Scoreboard/Content/Right/Time/Text").GetComponent<Text>();
-        ProgessText = GameObject.Find("Scoreboard/Content/Right/Progress/Text").GetComponent<Text>();
+        ProgressText = GameObject.Find("Scoreboard/Content/Right/Progress/Text").GetComponent<Text>();
         
         starSlider = GameObject.Find("Scoreboard/Content/Left/Stars").GetComponent<Slider>();
         scoreSlider = GameObject.Find("Scoreboard/Content/Left/Score").GetComponent<Slider>();
@@ -132,7 +132,7 @@ public class PointsManager : MonoBehaviour {
         // Shows the lives beyond the one in play: 3 lives display as 2. total_lives is read only
         // at Start.
         attemptsText.text = (total_lives-1).ToString("n0");
-        ProgessText.text = string.Format("{0}/{1}", level, 5);
+        ProgressText.text = string.Format("{0}/{1}", level, 5);
 
         starSlider.value = stars;
         // Integer division: 950 points puts the slider at 9.
